@@ -90,13 +90,9 @@ internal class Program
     {
         // Suponiendo que la cadena de datos tiene un formato como: "0.000 kg"
         // Extraer el valor del peso de la cadena de datos
-        string[] parts = data.Split(' ');
-        // Takes the text after the last space, so a reply like "0.000 kg" yields "kg" and becomes
-        // empty after the unit is removed; only replies ending in the number survive.
-        string weightPart = parts[parts.Length - 1];
-
         // Eliminar la unidad del peso
-        weightPart = weightPart.Replace("kg", "");
+        string[] parts = data.Replace("kg", "").Trim().Split(' ');
+        string weightPart = parts[parts.Length - 1];
 
         return weightPart;
     }
